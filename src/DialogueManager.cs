@@ -139,7 +139,7 @@ public class DialogueManager : MonoBehaviour
 
 	private void ClearButtons()
 	{
-		for (int i = 0; i < buttons.Count; ++i)
+		for (int i = buttons.Count - 1; i >= 0; --i)
 		{
 			print("Clearing buttons");
 
