@@ -110,11 +110,11 @@ public class DialogueParser : MonoBehaviour
 		string currentLineContent;
 		string[] currentLineParsed;
 
-		using (StreamReader currentLine = new StreamReader(filename))
+		using (StreamReader reader = new StreamReader(filename))
 		{
 			do
 			{
-				currentLineContent = currentLine.ReadLine();
+				currentLineContent = reader.ReadLine();
 
 				if (currentLineContent != null)
 				{
@@ -175,7 +175,7 @@ public class DialogueParser : MonoBehaviour
 
 			print ("Dialogues Loaded" + Time.timeSinceLevelLoad);
 
-			currentLine.Close();
+			reader.Close();
 		}
 	}
 
