@@ -7,7 +7,7 @@ public class LoadingPanel : BaseMenu
 	void Start ()
     {
         // After 4.2 seconds the synopsis panel is pushed.
-        Invoke("PushLevelSelection", 4.2f);
+        Invoke("PushSynopsis", 4.2f);
 
         GameManager.Instance.googleAnalytic.LogScreen("Loading Panel");
     }
@@ -17,7 +17,7 @@ public class LoadingPanel : BaseMenu
     {
 	}
 
-    void PushLevelSelection()
+    void PushSynopsis()
     {
         MenuManager.Instance.PushMenu(GameManager.GameState.SynopsisPanel);
     }
